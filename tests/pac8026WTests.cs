@@ -13,7 +13,7 @@ namespace pac8026WNet.Tests
         public void LibVersionAndDate()
         {
             Assert.Equal(0x0100, pac8026W.LibVersion());
-            Assert.Matches(@"^[A-Z][a-z]{2} [ \d]\d \d{4}\0{5}$", pac8026W.LibDate());
+            Assert.Matches(@"^[A-Z][a-z]{2} [ \d]\d \d{4}\0{21}$", pac8026W.LibDate());
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace i8026W_Basic_Info_Csharp
             this.InitializeComponent();
 
             LibVersionText.Text = "Library version: 0x" + pac8026W.LibVersion().ToString("X4");
-            // LibDate pads the date with '\0's up to 16 characters.
+            // LibDate pads the date with '\0's up to 32 characters.
             LibDateText.Text = "Library date: " + pac8026W.LibDate().TrimEnd('\0');
         }
 

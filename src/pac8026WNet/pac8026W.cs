@@ -131,10 +131,9 @@ namespace pac8026WNet
 
         private static string AscArr2Str(Byte[] b)
         {
-            // ASCII converted to UTF-16 doubles the byte count, so passing b.Length decodes only
-            // the first half of the converted bytes, giving at most 16 characters from the 32-byte
-            // buffer.
-            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b), 0, b.Length);
+            // ASCII converted to UTF-16 doubles the byte count; all the converted bytes are
+            // decoded, one character per byte of b.
+            return Encoding.Unicode.GetString(Encoding.Convert(Encoding.ASCII, Encoding.Unicode, b));
         }
 
         /// <summary>
