@@ -14,7 +14,7 @@ namespace pac8026WNet
         /// Holds the P/Invoke declarations only; the public methods of the outer class are the sole
         /// callers.
         /// </summary>
-        class LANNOTRA
+        class NativeMethods
         {
             /// <summary>
             /// All imports name the x64 build of the DLL, so the app process has to run as x64 for
@@ -105,12 +105,12 @@ namespace pac8026WNet
 
         public static Int16 LibVersion()
         {
-            return LANNOTRA.pac_i8026W_GetLibVersion();
+            return NativeMethods.pac_i8026W_GetLibVersion();
         }
 
         public static Int16 FirmwareVersion(Int32 slot)
         {
-            return LANNOTRA.pac_i8026W_GetFirmwareVer(slot);
+            return NativeMethods.pac_i8026W_GetFirmwareVer(slot);
         }
 
         public static string LibDate()
@@ -118,7 +118,7 @@ namespace pac8026WNet
             // Fixed 32-byte buffer for the native call to fill; the native side must not write
             // more than 32 bytes.
             Byte[] b = new Byte[32];
-            LANNOTRA.pac_i8026W_GetLibDate(b);
+            NativeMethods.pac_i8026W_GetLibDate(b);
             // Unused bytes in the buffer stay zero and become trailing '\0' characters in the
             // returned string.
             return AscArr2Str(b);
@@ -126,7 +126,7 @@ namespace pac8026WNet
         
         public static Int16 Init(Int32 slot)
         {
-            return LANNOTRA.pac_i8026W_Init(slot);
+            return NativeMethods.pac_i8026W_Init(slot);
         }
 
         private static string AscArr2Str(Byte[] b)
@@ -147,22 +147,22 @@ namespace pac8026WNet
 
         public static void WriteDO(int slot, short doVal)
         {
-            LANNOTRA.pac_i8026W_WriteDO(slot, doVal);
+            NativeMethods.pac_i8026W_WriteDO(slot, doVal);
         }
 
         public static void outp(int slot, short offset, byte data)
         {
-            LANNOTRA.outB(slot, offset, data);
+            NativeMethods.outB(slot, offset, data);
         }
 
         public static byte inp(int slot, short offset)
         {
-            return LANNOTRA.inB(slot, offset);
+            return NativeMethods.inB(slot, offset);
         }
 
         public static void WriteDOBit(int slot, int chIndex, short bitVal)
         {
-            LANNOTRA.pac_i8026W_WriteDOBit(slot, chIndex, bitVal);
+            NativeMethods.pac_i8026W_WriteDOBit(slot, chIndex, bitVal);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace pac8026WNet
         /// </summary>
         public static Int16 ReadDIO(int slot, ref Int16 diVal, ref Int16 doVal, Byte[] diBitArr, Byte[] doBitArr)
         {
-            return LANNOTRA.pac_i8026W_ReadDIO(slot, ref diVal, ref doVal, diBitArr,doBitArr);   
+            return NativeMethods.pac_i8026W_ReadDIO(slot, ref diVal, ref doVal, diBitArr,doBitArr);   
         }
 
         //==================================================================================
@@ -179,22 +179,22 @@ namespace pac8026WNet
         //==================================================================================
         public static Int16 WriteAO(Int32 slot, Int32 chIndex, Int16 gain, float aoData)
         {
-            return LANNOTRA.pac_i8026W_WriteAO(slot, chIndex, gain, aoData);
+            return NativeMethods.pac_i8026W_WriteAO(slot, chIndex, gain, aoData);
         }
 
         public static Int16 WriteAOHex(Int32 slot, Int32 chIndex, Int16 gain, Int16 hexData)
         {
-            return LANNOTRA.pac_i8026W_WriteAOHex(slot, chIndex, gain, hexData);
+            return NativeMethods.pac_i8026W_WriteAOHex(slot, chIndex, gain, hexData);
         }
 
         public static Int16 AOReadback(Int32 slot, Int32 chIndex, ref float fVal)
         {
-            return LANNOTRA.pac_i8026W_ReadbackAO(slot, chIndex, ref fVal);
+            return NativeMethods.pac_i8026W_ReadbackAO(slot, chIndex, ref fVal);
         }
 
         public static Int16 AOHexReadback(Int32 slot, Int32 chIndex, ref Int16 hVal)
         {
-            return LANNOTRA.pac_i8026W_ReadbackAOHex(slot, chIndex, ref hVal);
+            return NativeMethods.pac_i8026W_ReadbackAOHex(slot, chIndex, ref hVal);
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace pac8026WNet
         /// </summary>
         public static void ReadAO_GainOffset(Int32 slot, Int32 chIndex, Int16 gain, ref UInt16 gainValue, ref Int16 offsetValue)
         {
-            LANNOTRA.pac_i8026W_ReadAO_GainOffset(slot, chIndex, gain, ref gainValue, ref offsetValue);
+            NativeMethods.pac_i8026W_ReadAO_GainOffset(slot, chIndex, gain, ref gainValue, ref offsetValue);
         }
 
         //==================================================================================
@@ -210,17 +210,17 @@ namespace pac8026WNet
         //==================================================================================
         public static Int16 ReadAIGainOffset(Int32 slot, Int32 ch, Int16 gain, ref UInt16 gainValue, ref Int16 offsetValue)
         {
-            return LANNOTRA.pac_i8026W_ReadAIGainOffset(slot, ch, gain, ref gainValue, ref offsetValue);
+            return NativeMethods.pac_i8026W_ReadAIGainOffset(slot, ch, gain, ref gainValue, ref offsetValue);
         }
 
         public static Int16 ReadAIHex(Int32 slot, Int32 chIndex, Int16 gain, ref Int16 hVal)
         {
-            return LANNOTRA.pac_i8026W_ReadAIHex(slot, chIndex, gain, ref hVal);
+            return NativeMethods.pac_i8026W_ReadAIHex(slot, chIndex, gain, ref hVal);
         }
 
         public static Int16 ReadAI(Int32 slot, Int32 chIndex, Int16 gain, ref float fVal)
         {
-            return LANNOTRA.pac_i8026W_ReadAI(slot, chIndex, gain, ref fVal);
+            return NativeMethods.pac_i8026W_ReadAI(slot, chIndex, gain, ref fVal);
         }
     }
 }
